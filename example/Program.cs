@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 public static class Program
 {
     static Dictionary<string, string> shown = new Dictionary<string, string>();
-    static HashSet<GameObject> live = new HashSet<GameObject>();
+    static List<string> live = new List<string>();
 
     public static void Main()
     {
@@ -38,11 +38,11 @@ public static class Program
             Console.WriteLine($"  {item.Key}: {item.Value}");
         foreach (string gone in shown.Keys.Except(screen.Keys))
             Console.WriteLine($"  {gone}: (gone)");
-        var now = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToHashSet();
+        var now = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject.name).ToList();
         if (shown.GetValueOrDefault("scene") == screen["scene"])
         {
-            List("came", now.Except(live));
-            List("went", live.Except(now));
+            List("came", now, live);
+            List("went", live, now);
         }
         if (shook) Console.WriteLine("  the camera shakes");
         foreach (string sound in Engine.played) Console.WriteLine($"  play: {sound}");
@@ -53,13 +53,16 @@ public static class Program
         live = now;
     }
 
-    static void List(string what, IEnumerable<GameObject> objects)
+    // The names in one list that the other lacks, as often as they are missing.
+    static void List(string what, List<string> names, List<string> others)
     {
-        if (objects.Any()) Console.WriteLine($"  {what}: {string.Join(", ", objects.Select(g => g.name))}");
+        var missing = names.ToList();
+        others.ForEach(name => missing.Remove(name));
+        if (missing.Any()) Console.WriteLine($"  {what}: {string.Join(", ", missing)}");
     }
 
     // What the screen shows: the renderers in view, the texts with their canvas, the player's and the
-    // loading screen's animation, and the music's volume.
+    // loading screen's animation, and the music's volume to the nearest 0.05.
     static Dictionary<string, string> Screen()
     {
         var screen = new Dictionary<string, string> { ["scene"] = SceneManager.GetActiveScene().name };
@@ -72,11 +75,14 @@ public static class Program
         {
             Vector3 at = r.transform.position;
             if (r.enabled && Math.Abs(at.x) < 2 && Math.Abs(at.y) < 1.5f)
-                Show(r.gameObject.name, (r.sprite?.name ?? "blank") + (r.color.a < 1 ? $" (alpha {r.color.a:0.0})" : ""));
+                Show(r.gameObject.name, $"{r.sprite?.name ?? "blank"} at ({at.x:0.0}, {at.y:0.0})" + (r.color.a < 1 ? $" (alpha {r.color.a:0.0})" : ""));
         }
         foreach (Text t in Object.FindObjectsOfType<Text>())
             if (!string.IsNullOrEmpty(t.text))
-                Show(t.gameObject.name, $"\"{t.text.Replace("\n", " / ")}\" (alpha {t.transform.parent.gameObject.GetComponent<CanvasGroup>().alpha:0.0})");
+            {
+                Show(t.gameObject.name, $"\"{t.text.Replace("\n", " / ")}\"");
+                Show(t.gameObject.name + " canvas alpha", $"{t.transform.parent.gameObject.GetComponent<CanvasGroup>().alpha:0.0}");
+            }
         foreach (string name in new[] { "Player", "Loading" })
         {
             var animator = GameObject.Find(name)?.GetComponent<Animator>();
@@ -84,7 +90,7 @@ public static class Program
                 Show(name + " animation", string.Join(", ", animator.values.Where(v => v.Value is true).Select(v => v.Key)));
         }
         var music = GameObject.Find("Music")?.GetComponent<AudioSource>();
-        if (music != null) Show("music volume", $"{music.volume:0.00}");
+        if (music != null) Show("music volume", $"{Math.Round(music.volume * 20) / 20:0.00}");
         return screen;
     }
 }
