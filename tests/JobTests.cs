@@ -76,16 +76,16 @@ public class JobTests : Play
     {
         var samurai = GameObject.Find("MenuSamurai").GetComponent<SpriteRenderer>();
         int beat = Controller.beat;
-        while (Controller.beat == beat) Engine.Frame();
+        Until(() => Controller.beat != beat);
         float flipped = Engine.time;
         Engine.Frame();
         Assert.Equal(Controller.beat == 1 ? "upBeat" : "downBeat", samurai.sprite.name);
         Wait(0.2f);
         Assert.Equal(0, Controller.beatSpace);
-        while (Controller.beatSpace == 0) Engine.Frame();
+        Until(() => Controller.beatSpace != 0);
         Assert.Equal(3 - Controller.beat, Controller.beatSpace);
         beat = Controller.beat;
-        while (Controller.beat == beat) Engine.Frame();
+        Until(() => Controller.beat != beat);
         Assert.InRange(Engine.time - flipped, 0.429f - Engine.step, 0.429f + Engine.step);
     }
 
@@ -115,9 +115,7 @@ public class JobTests : Play
         Controller.unlock = 1;
         Enter(1);
         Assert.Equal("lvl1Sprite", Controller.backSprite.sprite.name);
-        bool shook = false;
-        while (Player.health == 3) shook |= Scenes.Play(Engine.step);
-        Assert.True(shook);
+        Assert.True(Until(() => Player.health < 3));
         Assert.Equal((-100, 0), (Controller.score, Player.combo));
         Assert.Contains("sndHurt (volume 1.00, pitch 1.00)", Engine.played);
         Fight(() => Controller.win != 0);

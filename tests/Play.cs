@@ -32,11 +32,19 @@ public abstract class Play
         Wait(1.2f);
     }
 
+    /// <summary>Runs frames until done, a minute of game time at most; true when the camera shook.</summary>
+    protected static bool Until(Func<bool> done)
+    {
+        bool shook = false;
+        for (float end = Engine.time + 60; !done() && Engine.time < end;) shook |= Scenes.Play(Engine.step);
+        return shook;
+    }
+
     /// <summary>Plays as a good player would until done: in the input window, strikes at an enemy
     /// and parries a projectile in reach.</summary>
     protected static void Fight(Func<bool> done)
     {
-        while (!done())
+        for (float end = Engine.time + 60; !done() && Engine.time < end;)
         {
             var near = Object.FindObjectsOfType<scriptEnemy>().FirstOrDefault(e => e.GetComponent<BoxCollider2D>().enabled
                 && e.transform.position.x > 0 && e.transform.position.x < 0.95f);
@@ -48,7 +56,7 @@ public abstract class Play
     /// <summary>Waits for the input window, then strikes on its side, or parries.</summary>
     protected static void InWindow(bool parry = false)
     {
-        while (Controller.beatSpace == 0 || Player.state != 0) Engine.Frame();
+        Until(() => Controller.beatSpace != 0 && Player.state == 0);
         Engine.Frame(parry ? "space" : Controller.beatSpace == 1 ? "up" : "down");
     }
 }

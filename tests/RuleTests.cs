@@ -10,10 +10,10 @@ public class RuleTests : Play
     {
         Enter(0);
         for (int i = 0; i < 10; i++) Press("space");
-        while (Controller.beatSpace != 0) Engine.Frame();
+        Until(() => Controller.beatSpace == 0);
         Engine.Frame("up");
         Assert.Equal(0, Player.state);
-        while (Controller.beatSpace != 1) Engine.Frame();
+        Until(() => Controller.beatSpace == 1);
         Engine.Frame("down");
         Engine.Frame("up", "down");
         Assert.Equal(0, Player.state);
@@ -33,11 +33,11 @@ public class RuleTests : Play
         Object.Instantiate(enemy, new Vector3(0.3f, 0, 0), default);
         Engine.Frame();
         Assert.Equal(1, Player.health);
-        while (Player.state == 4) Engine.Frame();
+        Until(() => Player.state != 4);
         Object.Instantiate(enemy, new Vector3(0.3f, 0, 0), default);
         Engine.Frame();
         Assert.Equal(0, Player.health);
-        while (Player.state == 4) Engine.Frame();
+        Until(() => Player.state != 4);
         Assert.Equal((5, 3), (Player.state, Controller.win));
     }
 
