@@ -12,9 +12,9 @@ public static class Scenes
     public const float keyStep = 0.125f;
 
     /// <summary>Starts anew in MenuScene and runs its first frame.</summary>
-    public static void Open(int seed = 1)
+    public static void Open()
     {
-        Engine.Reset(seed);
+        Engine.Reset();
         SceneManager.scenesInBuild = new[] { "MenuScene", "GameScene" };
         SceneManager.sceneLoaded = scene => { if (scene.name == "MenuScene") Menu(); else Game(); };
         SceneManager.LoadScene("MenuScene");

@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         /// <summary>Host: forgets every object and starts the clock and the random numbers anew.</summary>
-        public static void Reset(int seed = 1)
+        public static void Reset()
         {
             objects.Clear(); destroying.Clear(); routines.Clear(); started.Clear(); touching.Clear();
             keys.Clear(); played.Clear(); logged.Clear();
@@ -50,7 +50,7 @@ namespace UnityEngine
             loading = null;
             scene = default;
             SceneManager.sceneLoaded = null;
-            Random.source = new System.Random(seed);
+            Random.source = new System.Random(1);
         }
 
         /// <summary>Host: runs one frame with these keys pressed in it.</summary>
