@@ -80,12 +80,6 @@ namespace UnityEngine
             keys.Clear();
         }
 
-        /// <summary>Host: runs frames with no key for this many seconds.</summary>
-        public static void Run(float seconds)
-        {
-            for (float end = time + seconds; time < end - step / 2;) Frame();
-        }
-
         // Runs a coroutine up to its next wait; `null` waits one frame.
         internal static void Advance(Routine r)
         {
