@@ -43,9 +43,9 @@ public class scriptCamera : MonoBehaviour {
         float startTime = Time.realtimeSinceStartup;
         // shakeTime is read on every pass, so time added mid-shake lengthens the current burst.
         while (Time.realtimeSinceStartup < startTime + shakeTime) {
-            // X and Y jitter within plus or minus intensity, and Z keeps its starting value so
-            // depth never changes.
-            Vector3 shakeMove = new Vector3 (UnityEngine.Random.Range (-1f, 1f) * intensity, UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.z);
+            // X and Y jitter within plus or minus intensity around their starting values, and Z
+            // keeps its starting value so depth never changes.
+            Vector3 shakeMove = new Vector3 (initPos.x + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.y + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.z);
             camPos.localPosition = shakeMove;
             yield return null;
         }

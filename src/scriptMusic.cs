@@ -23,9 +23,8 @@ public class scriptMusic : MonoBehaviour {
 	void Update () {
 
         //Control music fade
-        if (music.volume != targetVolume) {
-            // Moves toward the target at 1 per second and may step past it, since the values are
-            // floats.
+        if (Mathf.Abs(targetVolume - music.volume) > Time.deltaTime) {
+            // Moves toward the target at 1 per second, and snaps to it within one frame's step.
             music.volume += Mathf.Sign(targetVolume - music.volume) * Time.deltaTime;
         } else {
             music.volume = targetVolume;

@@ -122,6 +122,14 @@ public class JobTests : Play
         Assert.Equal((1150, 2, 1), (Controller.score, Player.combo, Controller.rank));
         Assert.Contains(Engine.played, p => p.StartsWith("sndParry"));
         Assert.Contains(Engine.played, p => p.StartsWith("sndSlash (volume 0.50"));
+        // A camera that stands off the origin shakes around where it stands.
+        var camera = new GameObject("Camera off the origin").AddComponent<scriptCamera>();
+        camera.transform.localPosition = new Vector3(1, 2, -10);
+        Engine.Frame();
+        camera.ScreenShake();
+        Engine.Frame();
+        Assert.InRange(camera.transform.localPosition.x, 0.98f, 1.02f);
+        Assert.InRange(camera.transform.localPosition.y, 1.98f, 2.02f);
     }
 
     [Fact]

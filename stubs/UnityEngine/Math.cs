@@ -49,6 +49,8 @@ namespace UnityEngine
         // 1 for zero, as in Unity.
         public static float Sign(float f) => f >= 0 ? 1 : -1;
 
+        public static float Abs(float f) => System.Math.Abs(f);
+
         public static float Clamp01(float value) => System.Math.Clamp(value, 0, 1);
     }
 
