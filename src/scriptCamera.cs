@@ -45,8 +45,7 @@ public class scriptCamera : MonoBehaviour {
         while (Time.realtimeSinceStartup < startTime + shakeTime) {
             // X and Y jitter within plus or minus intensity around their starting values, and Z
             // keeps its starting value so depth never changes.
-            Vector3 shakeMove = new Vector3 (initPos.x + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.y + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.z);
-            camPos.localPosition = shakeMove;
+            camPos.localPosition = new Vector3 (initPos.x + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.y + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.z);
             yield return null;
         }
         // Resetting the time before restoring the position stops Update from starting another

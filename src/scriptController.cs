@@ -25,9 +25,7 @@ public static class SaveSystem
     {
         string path = Application.persistentDataPath + "/GameData.save";
 
-        GameData data = new GameData(controller);
-
-        File.WriteAllText(path, JsonUtility.ToJson(data));
+        File.WriteAllText(path, JsonUtility.ToJson(new GameData(controller)));
     }
 
     /// <summary>
@@ -41,9 +39,7 @@ public static class SaveSystem
         {
             try
             {
-                GameData data = JsonUtility.FromJson<GameData>(File.ReadAllText(path));
-
-                return data;
+                return JsonUtility.FromJson<GameData>(File.ReadAllText(path));
             }
             catch (System.ArgumentException)
             {

@@ -215,11 +215,8 @@ public class scriptEnemy : MonoBehaviour
 			// Decrease rank
 			controller.rank--;
 
-			// RNG for orb
-			int c = Random.Range(0, 3);
-
-			// Range(0, 3) yields 0, 1 or 2, so an orb drops one time in three.
-			if (c < 1) {
+			// RNG for orb: Range(0, 3) yields 0, 1 or 2, so an orb drops one time in three.
+			if (Random.Range(0, 3) < 1) {
 				Instantiate(orb, transform.position, transform.rotation);
 			}
 
