@@ -124,21 +124,21 @@ public class scriptMenu : MonoBehaviour {
 
             // Each lock stays visible until unlock reaches that level's number.
             if (controller.unlock >= 1) {
-                lock1.gameObject.SetActive (false);
+                lock1.SetActive (false);
             } else {
-                lock1.gameObject.SetActive (true);
+                lock1.SetActive (true);
             }
 
             if (controller.unlock >= 2) {
-                lock2.gameObject.SetActive (false);
+                lock2.SetActive (false);
             } else {
-                lock2.gameObject.SetActive (true);
+                lock2.SetActive (true);
             }
 
             if (controller.unlock >= 3) {
-                lock3.gameObject.SetActive (false);
+                lock3.SetActive (false);
             } else {
-                lock3.gameObject.SetActive (true);
+                lock3.SetActive (true);
             }
 
             // Slides the panel into view at the origin; the other panels slide to y = -2.

@@ -73,8 +73,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
-
         public bool activeInHierarchy => activeSelf && !destroyed
             && (transform.parent == null ? !prefab : transform.parent.gameObject.activeInHierarchy);
 
