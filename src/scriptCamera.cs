@@ -9,14 +9,14 @@ using UnityEngine;
 /// </summary>
 public class scriptCamera : MonoBehaviour {
     private Vector3 initPos;
-    private Transform camPos;
+    private Transform camTransform;
     private float shakeTime;
     private float intensity;
     private bool isShaking;
 
     void Start () {
-        camPos = GetComponent<Transform> ();      
-        initPos = camPos.localPosition;
+        camTransform = GetComponent<Transform> ();      
+        initPos = camTransform.localPosition;
     }
 
     void Update () {
@@ -45,13 +45,13 @@ public class scriptCamera : MonoBehaviour {
         while (Time.realtimeSinceStartup < startTime + shakeTime) {
             // X and Y jitter within plus or minus intensity around their starting values, and Z
             // keeps its starting value so depth never changes.
-            camPos.localPosition = new Vector3 (initPos.x + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.y + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.z);
+            camTransform.localPosition = new Vector3 (initPos.x + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.y + UnityEngine.Random.Range (-1f, 1f) * intensity, initPos.z);
             yield return null;
         }
         // Resetting the time before restoring the position stops Update from starting another
         // burst on the next frame.
         shakeTime = 0;
-        camPos.localPosition = initPos;
+        camTransform.localPosition = initPos;
         isShaking = false;
     }
 }
