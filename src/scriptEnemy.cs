@@ -51,8 +51,8 @@ public class scriptEnemy : MonoBehaviour
 		// Movement Speed
 		if (transform.position.x > pos && !attack && !end && !isDead) {
 
-			// Only moves while left of nothing yet: stops once the transform reaches pos, so pos
-			// leads and the body catches up at 1.25 units per second.
+			// Walks left only while right of pos and stops on reaching it, so pos leads and the
+			// body catches up at 1.25 units per second.
 			transform.position -= transform.right * 1.25f * Time.deltaTime;
 		}
 
@@ -176,10 +176,10 @@ public class scriptEnemy : MonoBehaviour
 		if (isDead) {
 			// starts off destroying the enemy
 			StartCoroutine(Death());
-			// Stop hurting
-			enemyAnim.SetBool("isStriking", false);
 			// Runs every frame while dead, so Death() is started again each frame; the first one
 			// to finish destroys the object about one second after death.
+			// Stop hurting
+			enemyAnim.SetBool("isStriking", false);
 			enemyAnim.SetBool("UpStance", false);
 			enemyAnim.SetBool("DownStance", false);
 			// Shut off face
